@@ -189,6 +189,14 @@ static void read_devices(void)
 		if (inet_pton(AF_INET, tok, &a) == 1) devs[++ndev].ip = ntohl(a.s_addr);
 }
 
+// A device search reads the devices anew; it needs a current interface
+static int search(SELECTOR *s)
+{
+	if (s->cur < 0) return 0;
+	read_devices();
+	return 1;
+}
+
 static int reachable(SELECTOR *s, int k)
 {
 	uint32_t m = s->mask[s->cur];
@@ -230,16 +238,14 @@ static int list_devices(SELECTOR *s, int conn, const char *layout, size_t len, c
 int SearchDevice(int iDevSel, char *szList)
 {
 	GET_SEL(s, iDevSel);
-	if (s->cur < 0) return fail(s, MOVO_NAK_CONN);
-	read_devices();
+	if (!search(s)) return fail(s, MOVO_NAK_CONN);
 	return list_devices(s, 0, "%03u", 3, szList);
 }
 
 int GetAllDeviceInfo(int iDevSel, char *szList)
 {
 	GET_SEL(s, iDevSel);
-	if (s->cur < 0) return fail(s, MOVO_NAK_CONN);
-	read_devices();
+	if (!search(s)) return fail(s, MOVO_NAK_CONN);
 	// [0..2] MvIP, [3] MvID, [4] version, [5] ' ', [6..11] serial
 	if (list_devices(s, 0, "%03u%c1 %06X", 12, szList) == 0) return fail(s, MOVO_NAK_NODEV);
 	return MOVO_SUCCESS;
@@ -250,8 +256,7 @@ int ConnectAll(int iDevSel, char *szList)
 	GET_SEL(s, iDevSel);
 	int k, n = 0;
 
-	if (s->cur < 0) return fail(s, MOVO_NAK_CONN);
-	read_devices();
+	if (!search(s)) return fail(s, MOVO_NAK_CONN);
 	for (k = 1; k <= ndev; k++)
 	{
 		if (!reachable(s, k)) continue;
@@ -268,8 +273,7 @@ int ConnectGroup(int iDevSel, char *szList)
 	unsigned char *p;
 	int missing = 0;
 
-	if (s->cur < 0) return fail(s, MOVO_NAK_CONN);
-	read_devices();
+	if (!search(s)) return fail(s, MOVO_NAK_CONN);
 	for (p = (unsigned char *)szList; *p; p++)
 	{
 		if (*p <= ndev && reachable(s, *p)) s->conn[*p] = 1;
