@@ -49,7 +49,7 @@
 
 #define MAX_SEL 4       // device selectors 0..3
 #define MAX_IF 16       // interfaces kept per selector
-#define MAX_TEXT 63     // MovoAPI hands a StringBuilder(64)
+#define MAX_TEXT 63     // MovoAPI hands at least a StringBuilder(64)
 #define MEM_SIZE 4096   // bytes of memory per device
 
 typedef struct { unsigned short cmd; } MOVO_VAR;

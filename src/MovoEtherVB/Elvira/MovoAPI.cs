@@ -245,7 +245,7 @@ namespace MovoEtherVB.Elvira
         public int GetConnectedDeviceInfo(int iDevSel, ref string strList)
         {
             int iRetVal;
-            StringBuilder sb = new StringBuilder(64);
+            StringBuilder sb = new StringBuilder(MOVO_MAX_DEV * 7);
 
             iRetVal = wrap_n.GetConnectedDeviceInfo(iDevSel, sb);
             strList = sb.ToString();
@@ -264,7 +264,7 @@ namespace MovoEtherVB.Elvira
         public int GetAllDeviceInfo(int iDevSel, ref string strList)
         {
             int iRetVal;
-            StringBuilder sb = new StringBuilder(64);
+            StringBuilder sb = new StringBuilder(MOVO_MAX_DEV * 13);
 
             iRetVal = wrap_n.GetAllDeviceInfo(iDevSel, sb);
             strList = sb.ToString();
@@ -280,7 +280,7 @@ namespace MovoEtherVB.Elvira
         public int SearchDevice(int iDevSel, ref string strList)
         {
             int iRetVal;
-            StringBuilder sb = new StringBuilder(64);
+            StringBuilder sb = new StringBuilder(MOVO_MAX_DEV * 4);
 
             iRetVal = wrap_n.SearchDevice(iDevSel, sb);
             strList = sb.ToString();
