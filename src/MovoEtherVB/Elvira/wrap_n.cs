@@ -32,7 +32,7 @@ namespace MovoEtherVB.Elvira
         public static extern int ConnectGroup(int iDevSel, StringBuilder szList);
 
         [DllImport("MovoEther.dll", EntryPoint = "AddDevice", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
-        public static extern int AddDevice(int iDevSel, ref char pMvID, StringBuilder szList);
+        public static extern int AddDevice(int iDevSel, ref char pMvID, StringBuilder szIP);
 
         [DllImport("MovoEther.dll", EntryPoint = "DisconnectAll", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
         public static extern void DisconnectAll(int iDevSel);
